@@ -77,9 +77,7 @@ namespace Keystroke.Util.UserActivityDeleter
 					{
 						try
 						{
-							// Despite its label, a ticked chkAll limits deletion to cleared
-							// activities.
-							if (chkAll.Checked)
+							if (!chkAll.Checked)
 							{
 								if (!act.IsCleared) continue;
 							}
@@ -108,6 +106,7 @@ namespace Keystroke.Util.UserActivityDeleter
 				}
 
 			}
+			lblCount.Text = count.ToString();
 
 			MessageBox.Show("Done");
 			// Both branches restore the button and hide the progress bar, so the dialog can be run

@@ -66,11 +66,18 @@ namespace Tests
 		[Fact]
 		public void DeleteSelectedRemovesTheUsersActivitiesAcrossContacts() {
 			_framework.Activities.Add(_acme, _bob, true);
+			Activity open = _framework.Activities.Add(_acme, _bob, false);
 			_framework.Activities.Add(_globex, _bob, true);
 			Activity carols = _framework.Activities.Add(_acme, _carol, true);
-			Activity anns = _framework.Activities.Add(_globex, _ann, true);
+			Activity anns = _framework.Activities.Add(_globex, _ann, false);
 			using (ActivityDeleterForm form = Open()) {
 				Delete(form, _bob);
+				Assert.Equal("2", form.Controls["lblCount"].Text);
+				Assert.Equal(new[] { open, carols, anns }, Remaining());
+
+				((CheckBox)form.Controls["chkAll"]).Checked = true;
+				Delete(form, _bob);
+				Assert.Equal("1", form.Controls["lblCount"].Text);
 				Assert.Equal(new[] { carols, anns }, Remaining());
 			}
 		}
