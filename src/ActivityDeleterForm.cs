@@ -32,7 +32,7 @@ namespace Keystroke.Util.UserActivityDeleter
 		private CheckBox chkAll;
 		private CheckBox cboListAll;
 		private ComboBox cmbCalendars;
-		private Label lblD;
+		private Label lblCalendars;
 
 		public ActivityDeleterForm() {
 
@@ -149,7 +149,7 @@ namespace Keystroke.Util.UserActivityDeleter
 			pbProgress = new ProgressBar();
 			btnYes = new Button();
 			lblCount = new Label();
-			lblD = new Label();
+			lblCalendars = new Label();
 			cboListAll = new CheckBox();
 			chkAll = new CheckBox();
 			cmbCalendars = new ComboBox();
@@ -200,14 +200,14 @@ namespace Keystroke.Util.UserActivityDeleter
 			lblCount.Size = new System.Drawing.Size(0, 13);
 			lblCount.TabIndex = 5;
 			// 
-			// lblD
+			// lblCalendars
 			// 
-			lblD.AutoSize = true;
-			lblD.Location = new System.Drawing.Point(12, 83);
-			lblD.Name = "lblD";
-			lblD.Size = new System.Drawing.Size(34, 13);
-			lblD.TabIndex = 0;
-			lblD.Text = "Cals:";
+			lblCalendars.AutoSize = true;
+			lblCalendars.Location = new System.Drawing.Point(12, 83);
+			lblCalendars.Name = "lblCalendars";
+			lblCalendars.Size = new System.Drawing.Size(34, 13);
+			lblCalendars.TabIndex = 0;
+			lblCalendars.Text = "Cals:";
 			// 
 			// cboListAll
 			// 
@@ -261,7 +261,7 @@ namespace Keystroke.Util.UserActivityDeleter
 			Controls.Add(btnYes);
 			Controls.Add(pbProgress);
 			Controls.Add(cmbUsers);
-			Controls.Add(lblD);
+			Controls.Add(lblCalendars);
 			Controls.Add(lblUsers);
 			FormBorderStyle = FormBorderStyle.FixedSingle;
 			MaximizeBox = false;
