@@ -55,10 +55,9 @@ namespace Keystroke.Util.UserActivityDeleter
 			int count = 0;
 			lblCount.Text = count.ToString();
 			String output = "";
-			CalendarDelegateGrantor grantor = null;
 			// Deletes run through the current user's delegate grantor so activities on another
 			// user's calendar can be removed.
-			grantor = _actApp.ActFramework.CalendarDelegates.GetCalendarDelegateGrantorByAccessorId(_actApp.ActFramework.CurrentUser.ID);
+			CalendarDelegateGrantor grantor = _actApp.ActFramework.CalendarDelegates.GetCalendarDelegateGrantorByAccessorId(_actApp.ActFramework.CurrentUser.ID);
 
 			ContactList cl = _actApp.ActFramework.Contacts.GetContacts(new SortCriteria[0]);
 			pbProgress.Maximum = cl.Count;
